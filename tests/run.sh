@@ -2,7 +2,7 @@
 # Runs the built bin/CallTpmBat.exe under Mono as a user would, in a scratch copy of its folder
 # (with a non-ASCII name), and compares its whole output, the update program's line included,
 # and the OK.txt/NG.txt it leaves with what each case expects.
-export MONO_IOMAP=all
+export MONO_IOMAP=all LANG=C.UTF-8
 dir=/tmp/CallTpmBat-tést
 passed=0 failed=0
 
