@@ -60,7 +60,6 @@ namespace CallTpmBat
             // The default "null" comes back when the section or key is absent, and Update treats
             // it the same as an empty value.
             string def = "null";
-            string return_name = "";
             // Only the substring "successfully." in the checker's output counts as a pass; any
             // other text, including empty output or a crash, takes the fail branch and reads
             // File2.
@@ -74,8 +73,7 @@ namespace CallTpmBat
                 Console.WriteLine("Check fail.");
                 GetPrivateProfileString(section1, key2, def, temp, 255, path + "CallTpmBat.ini");
             }
-            return_name = temp.ToString();
-            Update(path, return_name);
+            Update(path, temp.ToString());
         }
 
         private static void WriteLog(string path,string log)
